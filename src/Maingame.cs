@@ -92,11 +92,11 @@ public class Maingame : MonoBehaviour
     private void Awake()
     {
 
-        // A second copy destroys itself, but Instance is still reassigned to it on the next line.
         if (Instance != null)
         {
             Debug.LogError("destroyed instance of maingame existing");
             Destroy(this.gameObject);
+            return;
         }
 
         Instance = this;
@@ -105,6 +105,6 @@ public class Maingame : MonoBehaviour
 
     private void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this) { Instance = null; }
     }
 }

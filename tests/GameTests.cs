@@ -144,4 +144,16 @@ public class GameTests
         Program.Step("10 RightArrow UpArrow");
         Assert.Equal(fallen, Position);
     }
+
+    [Fact]
+    public void Second_game_destroys_itself_and_the_first_goes_on()
+    {
+        Program.Step("1");
+        Maingame first = Maingame.Instance;
+        new GameObject("Maingame").AddComponent<Maingame>();
+        Assert.Contains("destroyed instance of maingame existing", log.ToString());
+        Assert.Same(first, Maingame.Instance);
+
+        Assert.True(Forward() > 0f);
+    }
 }
