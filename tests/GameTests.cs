@@ -33,8 +33,8 @@ public class GameTests
 
         Assert.Equal(100, Ship_controler.vaisseau_health);
         Assert.Contains("Game is start you have 100 HP", log.ToString());
-        Assert.Equal(0f, ship.transform.position.x);
-        Assert.Equal(0.2f, ship.transform.position.y);
+        Assert.Equal(0f, Position.x);
+        Assert.Equal(0.2f, Position.y);
         Assert.True(Flame("flame1").gameObject.activeSelf && Flame("flame2").gameObject.activeSelf);
     }
 
