@@ -62,8 +62,7 @@ public class Maingame : MonoBehaviour
     
     void Update()
     {
-        // The 6 matches nbr_grounds_activ - 1; it must change if that count changes.
-        for (int Index = 6; Index >= 0; Index--)
+        for (int Index = nbr_grounds_activ - 1; Index >= 0; Index--)
         {
             GameObject Ground_Instance = lst_Grounds_On_stage[Index];
 
@@ -75,9 +74,9 @@ public class Maingame : MonoBehaviour
 
                 int index = Random.Range(0, nbr_grounds_ref);
                 Ground_Instance = Instantiate(ref_Grouds_Prefabs[index]);
-                // Moving forward by seven lengths keeps the pieces contiguous, because the
-                // recycled piece was the rearmost of seven laid end to end.
-                Ground_Instance.transform.position = new Vector3(0f, .2f, old_z + Ground_size * 7);
+                // Moving forward by nbr_grounds_activ lengths keeps the pieces contiguous, because the
+                // recycled piece was the rearmost of those laid end to end.
+                Ground_Instance.transform.position = new Vector3(0f, .2f, old_z + Ground_size * nbr_grounds_activ);
 
                 lst_Grounds_On_stage[Index] = Ground_Instance;
             }
